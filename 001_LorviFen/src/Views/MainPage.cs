@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using LorviFen.Models;
 
 
 namespace LorviFen.Views
@@ -45,20 +46,20 @@ namespace LorviFen.Views
                     case (int)MenuItemType.About:
                         MenuPages.Add(id, new NavigationPage(new Views.About()));
                         break;
-                    case (int)MenuItemType.managelibrary:
+                    case (int)MenuItemType.HelpWebview:
                         MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/AndroidPages/help_v2.aspx", "Help")));
                         break;
-                    case (int)MenuItemType.Help:
+                    case (int)MenuItemType.ManageWebview:
                         // ClassroomID is read only when the page is first built; the cached page
                         // keeps that value.
                         MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/iOSPages/default.aspx?ClassroomID=" + App.ClassroomID + "", "Manage Library")));
                         break;
-                    case (int)MenuItemType.managestudents:
+                    case (int)MenuItemType.StudentsWebview:
                         MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/iOSPages/managestudents.aspx?ClassroomID=" + App.ClassroomID + "", "Manage Students")));
                         break;
                     // Logout adds no entry and must return before the lookup; replacing MainPage
                     // drops this page and its cache.
-                    case (int)MenuItemType.logout:
+                    case (int)MenuItemType.Logout:
                         App.IsUserLoggedIn = false;
                         Application.Current.MainPage = new NavigationPage(new Login());
                         return;
