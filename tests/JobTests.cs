@@ -125,6 +125,15 @@ namespace LorviFen.Tests
             Assert.Equal("Please select a student and book.", Message);
             phone.Tap("Search");
             Assert.Equal("Please enter a search term.", Message);
+
+            phone.Type("titleEntry", "char");
+            phone.Tap("Search");
+            phone.Pick("bookPicker", 0);
+            phone.Menu("Return");
+            phone.Menu("Checkout");
+            phone.Pick("studentPicker", 0);
+            phone.Tap("Checkout");
+            Assert.Equal("Please select a student and book.", Message);
         }
 
         [Fact]
@@ -137,9 +146,14 @@ namespace LorviFen.Tests
             phone.Tap("Checkout");
             Assert.Equal("Matilda is checked out to Ava Brown.", Message);
 
+            phone.Type("titleEntry", "char");
+            phone.Tap("Search");
+            phone.Pick("bookPicker", 0);
             phone.Tap("Scan");
             phone.Scan("9780142410318");
             Assert.Equal("No copy of 9780142410318 is on the shelf.", Message);
+            phone.Tap("Checkout");
+            Assert.Equal("Please select a student and book.", Message);
         }
     }
 

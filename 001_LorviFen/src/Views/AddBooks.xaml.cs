@@ -80,7 +80,7 @@ namespace LorviFen.Views
             {
                 string isbn = isbnEntry.Text;
                 string title = titleEntry.Text;
-                string loc = locPicker.Items[locPicker.SelectedIndex];
+                string loc = locPicker.SelectedIndex == -1 ? "" : locPicker.Items[locPicker.SelectedIndex];
 
                 string result = await App.COManager.AddToLibrary(App.ClassroomID, isbn, title, loc);
 

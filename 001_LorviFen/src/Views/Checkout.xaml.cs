@@ -40,6 +40,7 @@ namespace LorviFen.Views
             {
                 LoadStudents();
                 titleEntry.Text = "";
+                selectedBookBvin = "";
                 messageLabel.Text = "";
             }
             else
@@ -138,6 +139,7 @@ namespace LorviFen.Views
         {
             messageLabel.Text = "";
             titleEntry.Text = "";
+            selectedBookBvin = "";
             ScanActive = true;
             var options = new MobileBarcodeScanningOptions();
             options.AutoRotate = false;
