@@ -59,7 +59,7 @@ namespace LorviFen.Views
         {
             // Each location comes back as one '~'-separated string; every piece, empty ones
             // included, becomes a picker item in server order.
-            var resp = (await App.COManager.GetLocs(App.ClassroomID));
+            var resp = await App.COManager.GetLocs(App.ClassroomID);
 
             var locs = resp.Split('~');
 

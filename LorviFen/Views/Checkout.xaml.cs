@@ -52,12 +52,12 @@ namespace LorviFen.Views
         async void LoadStudents()
         {
             studentPicker.Items.Clear();
-            var temp = (await App.COManager.GetStudents(App.ClassroomID));
+            var reply = await App.COManager.GetStudents(App.ClassroomID);
             // The reply holds display names before "@!@" and ids after it, each list split on "~".
             // The two lists pair up by index, so "A~B@!@1~2" maps picker row 0 to id "1".
-            var temp1 = temp.Split(new[] { "@!@" }, StringSplitOptions.None);
-            var studentList = temp1[0].Split(new[] { "~" }, StringSplitOptions.None);
-            bvinList = temp1[1].Split(new[] { "~" }, StringSplitOptions.None);
+            var parts = reply.Split(new[] { "@!@" }, StringSplitOptions.None);
+            var studentList = parts[0].Split(new[] { "~" }, StringSplitOptions.None);
+            bvinList = parts[1].Split(new[] { "~" }, StringSplitOptions.None);
 
             for (int i = 0; i < studentList.Length; i++)
             {
@@ -95,19 +95,19 @@ namespace LorviFen.Views
             if (titleEntry.Text != "" && titleEntry.Text != null)
             {
                 bookPicker.Items.Clear();
-                var temp = (await App.COManager.GetTitles(App.ClassroomID, titleEntry.Text));
+                var reply = await App.COManager.GetTitles(App.ClassroomID, titleEntry.Text);
                 // The server signals an empty search with this exact literal, including the
                 // trailing space, so it is matched in full.
-                if (temp == "No Titles Available@!@ ")
+                if (reply == "No Titles Available@!@ ")
                 {
                     bookPicker.Items.Clear();
                     messageLabel.Text = "No Titles Found";
                 }
                 else
                 {
-                    var temp1 = temp.Split(new[] { "@!@" }, StringSplitOptions.None);
-                    var titleList = temp1[0].Split(new[] { "~" }, StringSplitOptions.None);
-                    titleBvinList = temp1[1].Split(new[] { "~" }, StringSplitOptions.None);
+                    var parts = reply.Split(new[] { "@!@" }, StringSplitOptions.None);
+                    var titleList = parts[0].Split(new[] { "~" }, StringSplitOptions.None);
+                    titleBvinList = parts[1].Split(new[] { "~" }, StringSplitOptions.None);
                     for (int i = 0; i < titleList.Length; i++)
                     {
                         bookPicker.Items.Add(titleList[i]);
@@ -160,17 +160,17 @@ namespace LorviFen.Views
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     Navigation.PopAsync();
-                    var temp = (await App.COManager.GetTitleScan(App.ClassroomID, result.Text));
+                    var reply = await App.COManager.GetTitleScan(App.ClassroomID, result.Text);
                     // A scan reply is "id~title". When no match is found the first part is "none"
                     // and the second part is the message to show.
-                    var temp1 = temp.Split(new[] { "~" }, StringSplitOptions.None);
-                    if (temp1[0] != "none")
+                    var parts = reply.Split(new[] { "~" }, StringSplitOptions.None);
+                    if (parts[0] != "none")
                     {
-                        titleEntry.Text = temp1[1];
-                        selectedBookBvin = temp1[0];
+                        titleEntry.Text = parts[1];
+                        selectedBookBvin = parts[0];
                     }
                     else
-                        messageLabel.Text = temp1[1];
+                        messageLabel.Text = parts[1];
 
                 });
             };

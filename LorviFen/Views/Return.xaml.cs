@@ -32,14 +32,14 @@ namespace LorviFen.Views
         {
             // The reply holds two "@!@"-separated parts, names then ids, each split by "~"; item i
             // of one matches item i of the other.
-            string[] all = (await App.COManager.GetStudents(App.ClassroomID)).Split(new string[] { "@!@" }, System.StringSplitOptions.None);
+            string[] parts = (await App.COManager.GetStudents(App.ClassroomID)).Split(new string[] { "@!@" }, System.StringSplitOptions.None);
 
-            string[] UserList = all[0].Split(new string[] { "~" }, System.StringSplitOptions.None);
-            bvinList = all[1].Split(new string[] { "~" }, System.StringSplitOptions.None);
+            string[] studentList = parts[0].Split(new string[] { "~" }, System.StringSplitOptions.None);
+            bvinList = parts[1].Split(new string[] { "~" }, System.StringSplitOptions.None);
             studentPicker.Items.Clear();
-            for (int i = 0; i < UserList.Length; i++)
+            for (int i = 0; i < studentList.Length; i++)
             {
-                studentPicker.Items.Add(UserList[i]);
+                studentPicker.Items.Add(studentList[i]);
             }
         }
         async void OnBookPickerIndexChange(object sender, System.EventArgs e)
@@ -78,11 +78,11 @@ namespace LorviFen.Views
                 selectedStudentBvin = bvinList[studentPicker.SelectedIndex];
                 messageLabel.Text = "";
                 bookPicker.Items.Clear();
-                string all = await App.COManager.GetTitlesByStudent(App.ClassroomID, selectedStudentBvin);
+                string reply = await App.COManager.GetTitlesByStudent(App.ClassroomID, selectedStudentBvin);
 
                 // This exact reply means the student has nothing out, and the book picker stays
                 // hidden.
-                if (all == "No Titles Found@!@No Titles Found")
+                if (reply == "No Titles Found@!@No Titles Found")
                 {
                     bookPicker.Items.Clear();
                     messageLabel.Text = "No Titles Found";
@@ -92,14 +92,14 @@ namespace LorviFen.Views
                     // The titles reply puts ids first and titles second, the reverse of the
                     // student reply. For example, "b1~b2@!@Atlas~Birds" gives ids {b1, b2} and
                     // titles {Atlas, Birds}.
-                    string[] allLoad = all.Split(new string[] { "@!@" }, System.StringSplitOptions.None);
+                    string[] parts = reply.Split(new string[] { "@!@" }, System.StringSplitOptions.None);
 
-                    string[] Title = allLoad[1].Split(new string[] { "~" }, System.StringSplitOptions.None);
-                    titleBvinList = allLoad[0].Split(new string[] { "~" }, System.StringSplitOptions.None);
+                    string[] titleList = parts[1].Split(new string[] { "~" }, System.StringSplitOptions.None);
+                    titleBvinList = parts[0].Split(new string[] { "~" }, System.StringSplitOptions.None);
 
-                    for (int i = 0; i < Title.Length; i++)
+                    for (int i = 0; i < titleList.Length; i++)
                     {
-                        bookPicker.Items.Add(Title[i]);
+                        bookPicker.Items.Add(titleList[i]);
                     }
                     bookPicker.IsVisible = true;
                     bookPicker.Focus();
