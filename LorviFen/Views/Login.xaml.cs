@@ -31,7 +31,7 @@ namespace LorviFen.Views
 
         public void ShowPass(object sender , EventArgs args)
         {
-            // Toggle passowrd to be visible or masked
+            // Toggle password to be visible or masked
             passwordEntry.IsPassword = !passwordEntry.IsPassword;
 
             // Change button text if needed

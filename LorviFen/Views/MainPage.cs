@@ -52,10 +52,10 @@ namespace LorviFen.Views
                     case (int)MenuItemType.ManageWebview:
                         // ClassroomID is read only when the page is first built; the cached page
                         // keeps that value.
-                        MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/iOSPages/default.aspx?ClassroomID=" + App.ClassroomID + "", "Manage Library")));
+                        MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/iOSPages/default.aspx?ClassroomID=" + App.ClassroomID, "Manage Library")));
                         break;
                     case (int)MenuItemType.StudentsWebview:
-                        MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/iOSPages/managestudents.aspx?ClassroomID=" + App.ClassroomID + "", "Manage Students")));
+                        MenuPages.Add(id, new NavigationPage(new Views.Webview("https://classroom.shelfapp.example/iOSPages/managestudents.aspx?ClassroomID=" + App.ClassroomID, "Manage Students")));
                         break;
                     // Logout adds no entry and must return before the lookup; replacing MainPage
                     // drops this page and its cache.
